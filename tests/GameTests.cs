@@ -11,6 +11,7 @@ public class GameTests {
         Scenes.Register();
         Random.InitState(1);
         CoreManager.level = p_level;
+        Engine.quit = false;
         Engine.Load(p_scene);
     }
 
@@ -252,6 +253,5 @@ public class GameTests {
         Assert.False(Engine.quit);
         Scenes.Run(0.1f, KeyCode.Escape);
         Assert.True(Engine.quit);
-        Engine.quit = false;
     }
 }

@@ -20,7 +20,7 @@ namespace UnityEngine {
         public static string scene;
         public static string pendingScene;
         public static bool quit;
-        public static float time;
+        public static double time;
         public static int frame;
         internal static List<GameObject> objects = new List<GameObject>();
         internal static HashSet<GameObject> doomed = new HashSet<GameObject>();
