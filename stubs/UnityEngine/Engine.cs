@@ -18,10 +18,10 @@ namespace UnityEngine {
 
         public static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         public static string scene;
-        public static string pendingScene;
+        internal static string pendingScene;
         public static bool quit;
         public static double time;
-        public static int frame;
+        internal static int frame;
         internal static List<GameObject> objects = new List<GameObject>();
         internal static HashSet<GameObject> doomed = new HashSet<GameObject>();
         internal static HashSet<KeyCode> held = new HashSet<KeyCode>();
