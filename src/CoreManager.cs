@@ -29,6 +29,9 @@ public class CoreManager : MonoBehaviour
 	public int stage = 0;									//Which stage they are in
 	public ColorReference.Colors colorToTrigger; 			//The enemies matching this color are accepted as valid.
 
+	private int _fades = 0;									//Counts the fades asked for, in order
+	private Dictionary<SpriteRenderer, int> _spriteFades = new Dictionary<SpriteRenderer, int> ();	//The fade now running on each sprite
+
 	void Start ()
 	{
 		levelInfo = levels[level]; 
@@ -214,7 +217,13 @@ public class CoreManager : MonoBehaviour
 	//Change the sprite colour from X to Z with a delay
 	IEnumerator ChangeSpriteColor(SpriteRenderer p_sprite, Color p_from, Color p_to, float p_delay)
 	{
+		int fade = ++_fades;
 		yield return new WaitForSeconds (p_delay);
+		// A fade asked for later that has already started on this sprite takes it over, so an
+		// earlier one with a longer delay can't overwrite the newer colour.
+		if (_spriteFades.ContainsKey (p_sprite) && _spriteFades [p_sprite] > fade)
+			yield break;
+		_spriteFades [p_sprite] = fade;
 		// The fade runs on scaled time at 0.8 per second, so it lasts about 1.25 s after the
 		// delay. With a 0.3 s delay, the colour settles about 1.55 s after the call. p_from is
 		// read when the call is made, not when the delay ends.
@@ -222,6 +231,8 @@ public class CoreManager : MonoBehaviour
 			t += Time.deltaTime * 0.8f;
 			p_sprite.color = Color.Lerp(p_from, p_to, t);
 			yield return null;
+			if (_spriteFades [p_sprite] != fade)
+				yield break;
 		}
 
 		// This snaps to the exact target, because t usually ends past 1.

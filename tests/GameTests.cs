@@ -193,6 +193,14 @@ public class GameTests {
         ToCore(Colors.GREEN);
         Assert.Equal(0, Scenes.core.stage);
         Assert.Equal("stage0", Sound().sfxSource.clip.name);
+        // A wrong colour half a second after a right one: the earlier fade out must not hide the new target.
+        Enemy right = Spawn(Enemy.EnemyType.SIMPLE, Scenes.core.colorToTrigger);
+        Enemy wrong = Spawn(Enemy.EnemyType.SIMPLE, Colors.GREEN);
+        right.transform.localPosition = right.transform.localPosition * 0.3f;
+        wrong.transform.localPosition = wrong.transform.localPosition * 0.3f;
+        Scenes.Run(4f);
+        Assert.Equal(0, Scenes.core.stage);
+        Assert.Equal(Shown(Scenes.core.colorToTrigger), Scenes.core.coreSprites[0].color);
     }
 
     [Fact]
