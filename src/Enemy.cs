@@ -15,7 +15,7 @@ public class Enemy : MonoBehaviour {
 	public List<ColorReference.Colors> colors;
 	public bool moving = true;
 	public List<SpriteRenderer> spriteRenderers;
-	public int lastHisPlayerIndex;
+	public int lastHitPlayerIndex;
 	public ColorReference.Colors lastHitColor = ColorReference.Colors.PURPLE;
 
 	private float lastHit = 2f;
@@ -59,7 +59,7 @@ public class Enemy : MonoBehaviour {
 		transform.localPosition += new Vector3(Mathf.Cos(_radOpos),Mathf.Sin(_radOpos),0)*_speed*Time.deltaTime;
 		// A first half-hit on a mix expires after lastHit (2 s), so the second player must follow
 		// within that time.
-		if(lastHisPlayerIndex != 0) {
+		if(lastHitPlayerIndex != 0) {
 			lastHitTimer-= Time.deltaTime;
 			if(lastHitTimer<=0) {
 				ResetLastHit();
@@ -93,8 +93,8 @@ public class Enemy : MonoBehaviour {
         else if (type == EnemyType.MIXED) {
             // A mix needs two different players firing its two different component colours; a
             // repeat hit from the same player is ignored.
-            if (CheckMixedColorMatch(p_shoot.color) && p_shoot.playerIndex != lastHisPlayerIndex) {
-                if (lastHisPlayerIndex != 0 && p_shoot.color != lastHitColor && OnEnemyDestroyed != null) {
+            if (CheckMixedColorMatch(p_shoot.color) && p_shoot.playerIndex != lastHitPlayerIndex) {
+                if (lastHitPlayerIndex != 0 && p_shoot.color != lastHitColor && OnEnemyDestroyed != null) {
                     OnEnemyDestroyed(this);
                 } else {
                     SetLastHit(p_shoot.color, p_shoot.playerIndex);
@@ -111,8 +111,8 @@ public class Enemy : MonoBehaviour {
                 else {
                     RemoveLayer();
                 }
-            } else if (CheckMixedColorMatch(p_shoot.color) && p_shoot.playerIndex != lastHisPlayerIndex) {
-                if (lastHisPlayerIndex != 0 && p_shoot.color != lastHitColor && OnEnemyDestroyed != null) {
+            } else if (CheckMixedColorMatch(p_shoot.color) && p_shoot.playerIndex != lastHitPlayerIndex) {
+                if (lastHitPlayerIndex != 0 && p_shoot.color != lastHitColor && OnEnemyDestroyed != null) {
                     if (colors.Count == 1) {
                         OnEnemyDestroyed(this);
                     } else {
@@ -138,13 +138,13 @@ public class Enemy : MonoBehaviour {
 
     private void SetLastHit(ColorReference.Colors p_color, int p_playerIndex) {
         lastHitColor = p_color;
-        lastHisPlayerIndex = p_playerIndex;
+        lastHitPlayerIndex = p_playerIndex;
         lastHitTimer = lastHit;
     }
 
     private void ResetLastHit() {
         lastHitColor = ColorReference.Colors.PURPLE;
-        lastHisPlayerIndex = 0;
+        lastHitPlayerIndex = 0;
     }
 
 	private bool CheckMixedColorMatch(ColorReference.Colors p_shootColor) {
