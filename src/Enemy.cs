@@ -104,7 +104,7 @@ public class Enemy : MonoBehaviour {
         else if (type == EnemyType.LAYER) {
             // Only a primary outer layer can be peeled by a single matching shot; mixed outer
             // layers take the two-player path.
-            if ((int)colors[colors.Count-1] < 3 && p_shoot.color == colors[colors.Count-1]) {
+            if (colors[colors.Count-1] < ColorReference.Colors.GREEN && p_shoot.color == colors[colors.Count-1]) {
                 if (colors.Count == 1 && OnEnemyDestroyed != null) {
                     OnEnemyDestroyed(this);
                 }

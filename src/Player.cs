@@ -37,15 +37,15 @@ public class Player : MonoBehaviour {
 		if (p_right) {
 			// This cycles through the primaries 0 to 2 only (RED to YELLOW), wrapping at both
 			// ends, so a player can never hold a mixed colour.
-			if ((int) color < 2) {
-				color = (ColorReference.Colors)((int)color+1);
+			if (color < ColorReference.Colors.YELLOW) {
+				color = color+1;
 			} else {
 				color = ColorReference.Colors.RED;
 			}
 
 		} else {
-			if((int)color > (int) ColorReference.Colors.RED) {
-				color = (ColorReference.Colors)((int)color-1);
+			if(color > ColorReference.Colors.RED) {
+				color = color-1;
 			} else {
 				color = ColorReference.Colors.YELLOW;
 			}
