@@ -50,9 +50,9 @@ public class CoreManager : MonoBehaviour
 
 		enemyManager.SetChances ();								//Set the chances of the enemies appearing
 
-		coreCollider.onTriggerEnter += (arg1, arg2) => {
-			if (arg2.name.StartsWith ("Enemy"))
-				EnemyHitCore (arg2.GetComponent <Enemy> ());
+		coreCollider.onTriggerEnter += (collider, other) => {
+			if (other.name.StartsWith ("Enemy"))
+				EnemyHitCore (other.GetComponent <Enemy> ());
 		};
 
 		//Make the core icon - The pink circle - blink to let the user know which it is
