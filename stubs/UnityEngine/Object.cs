@@ -12,6 +12,11 @@ namespace UnityEngine {
         internal readonly int id = ++_count;
         public virtual string name { get; set; }
 
+        // Public fields and those marked SerializeField are serialized, as in Unity.
+        internal static bool Serialized(FieldInfo p_field) {
+            return p_field.IsPublic || p_field.IsDefined(typeof(SerializeField));
+        }
+
         public static Object Instantiate(Object p_original) {
             GameObject root = p_original as GameObject ?? ((Component)p_original).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -20,7 +25,7 @@ namespace UnityEngine {
             foreach (var pair in map) {
                 for (Type t = pair.Key.GetType(); t != typeof(Object); t = t.BaseType) {
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-                        if (f.IsPublic || f.IsDefined(typeof(SerializeField))) f.SetValue(pair.Value, Map(f.GetValue(pair.Key), map));
+                        if (Serialized(f)) f.SetValue(pair.Value, Map(f.GetValue(pair.Key), map));
                     }
                 }
             }
@@ -82,7 +87,7 @@ namespace UnityEngine {
             var c = Attach((Component)Activator.CreateInstance(p_type));
             // Serialized lists are never null, as when Unity loads them.
             foreach (FieldInfo f in p_type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
-                if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && f.GetValue(c) == null && typeof(IList).IsAssignableFrom(f.FieldType)) {
+                if (Serialized(f) && f.GetValue(c) == null && typeof(IList).IsAssignableFrom(f.FieldType)) {
                     f.SetValue(c, Activator.CreateInstance(f.FieldType));
                 }
             }
